@@ -89,6 +89,8 @@ public class Global
         bands.Add(new Block("4,000", 7, 3));
         bands.Add(new Block("8,000", 8, 3));
         bands.Add(new Block("16,000", 9, 3));
+        for (int i = 0; i < bands.Count; i++)
+            bands[i].SetOdds(eqStarts[i]);
 
         modes = new List<Block>();
         modes.Add(new Block("Non-AB", 0, 1));

@@ -192,6 +192,7 @@ public class RandWeight : MonoBehaviour
         SetPath();
         GetAudioClip();
         GetHintClip();
+        SetBackgroundImage();
     }
 
     public int GetLastABRand()
@@ -296,6 +297,7 @@ public class RandWeight : MonoBehaviour
         SetPath();
         GetAudioClip();
         GetHintClip();
+        SetBackgroundImage();
 
         
         if (G.GetDebug())

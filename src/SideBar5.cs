@@ -205,6 +205,12 @@ using UnityEngine;
 			}
 			GUILayout.EndScrollView();
 
+			GUILayout.BeginHorizontal();
+				collapse = GUILayout.Toggle(collapse, collapseLabel, buttonStyle, GUILayout.Height(40*scale));
+				G.SetDebug(collapse);
+				toolbarX.SetShow(collapse);
+			GUILayout.EndHorizontal();
+
 			GUI.contentColor = Color.white;
 			
 			GUILayout.BeginHorizontal();
