@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -28,6 +29,8 @@ public class Host
     {
         Screen.width = 1000;
         Screen.height = 800;
+        // A desktop player's machine has a Desktop folder, and .NET names it only when it exists.
+        Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "", "Desktop"));
         Host host = new Host(Scene.Build());
         host.Settle();
         return host;
