@@ -129,7 +129,7 @@ public class Host
     private void Press(List<string> words)
     {
         int number = 1;
-        if (words.Count > 1 && int.TryParse(words[words.Count - 1], out int n))
+        if (words.Count > 0 && int.TryParse(words[words.Count - 1], out int n))
         {
             number = n;
             words.RemoveAt(words.Count - 1);

@@ -3,7 +3,9 @@
 // delivers clicks, typed text and input actions as the engine's event system would.
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Reflection;
+using System.Threading;
 using TMPro;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
@@ -25,6 +27,21 @@ namespace UnityEngine
             public bool on;
         }
 
+        /// <summary>
+        /// As in Unity, an await on the main thread resumes there: what is posted from any thread
+        /// runs in the next frame, after Update.
+        /// </summary>
+        private sealed class MainThreadContext : SynchronizationContext
+        {
+            internal readonly ConcurrentQueue<(SendOrPostCallback, object)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                posted.Enqueue((d, state));
+            }
+        }
+
+        private static readonly MainThreadContext context = new MainThreadContext();
         private static readonly List<Component> components = new List<Component>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Object> toDestroy = new List<Object>();
@@ -60,6 +77,7 @@ namespace UnityEngine
             drawn = new List<Drawn>();
             openedURL = null;
             Time.time = 0;
+            SynchronizationContext.SetSynchronizationContext(context);
             loading = true;
             try
             {
@@ -93,6 +111,19 @@ namespace UnityEngine
             }
             Each("FixedUpdate");
             Each("Update");
+
+            SynchronizationContext.SetSynchronizationContext(context);
+            for (int n = context.posted.Count; n > 0 && context.posted.TryDequeue(out var post); n--)
+            {
+                try
+                {
+                    post.Item1(post.Item2);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
 
             foreach (Coroutine coroutine in coroutines.ToArray())
             {
