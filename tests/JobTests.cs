@@ -94,6 +94,7 @@ public class JobTests
         host.Do("type Quiz 2");
         Assert.Equal("15/20", host.scene.target.text);
         Assert.True(R.stealth);
+        Assert.Equal("Images/Logo", host.scene.background.sprite.name);
         Assert.True(App.G.modes[0].GetSolo());
         Assert.True(App.G.songs[0].GetMute());
         Assert.True(App.G.bands[0].GetMute());

@@ -102,6 +102,21 @@ public class RuleTests
     }
 
     [Fact]
+    public void Submit_PassesAtTheQuizTargets()
+    {
+        Host host = App.Start();
+        host.Do("type Quiz 1");
+        host.scene.R.attempts = 12;
+        host.scene.R.correct = 10;
+        host.Do("click Submit");
+        string body = System.Net.WebUtility.UrlDecode(UnityEngine.Engine.openedURL);
+        Assert.Contains(" - Percent: 83 %", body);
+        Assert.Contains("! PASS . . . ", body);
+        Assert.DoesNotContain("FAIL", body);
+        Assert.DoesNotContain("DAMAGED", body);
+    }
+
+    [Fact]
     public void Fills_MapTheOddsAndBiasToZeroThroughOne()
     {
         Global G = Fresh();

@@ -8,7 +8,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Log, Exception }
 
     public static class Debug
     {
@@ -27,7 +27,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, IPhonePlayer, Android, WebGLPlayer }
+    public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
 
     public static class Application
     {
@@ -168,11 +168,6 @@ namespace UnityEngine
         }
 
         public static Vector2 zero => new Vector2(0, 0);
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00})", x, y);
-        }
     }
 
     public struct Vector3

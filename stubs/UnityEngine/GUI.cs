@@ -5,7 +5,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ImagePosition { ImageLeft, ImageAbove, ImageOnly, TextOnly }
+    public enum ImagePosition { ImageLeft, ImageOnly }
 
     public class GUIContent
     {
@@ -29,7 +29,6 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public string name;
         public int fontSize;
         public ImagePosition imagePosition;
         public RectOffset padding = new RectOffset();
@@ -39,12 +38,10 @@ namespace UnityEngine
 
         public GUIStyle(string styleName)
         {
-            name = styleName;
         }
 
         public GUIStyle(GUIStyle other)
         {
-            name = other.name;
             fontSize = other.fontSize;
             imagePosition = other.imagePosition;
         }

@@ -62,11 +62,8 @@ namespace UnityEngine.InputSystem
     {
         private readonly List<InputAction> actions = new List<InputAction>();
 
-        public string name { get; }
-
         public InputActionMap(string name)
         {
-            this.name = name;
         }
 
         public InputAction AddAction(string name)

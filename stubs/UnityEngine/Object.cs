@@ -100,7 +100,8 @@ namespace UnityEngine
     {
         internal readonly List<Transform> children = new List<Transform>();
 
-        public Transform parent { get; private set; }
+        private Transform parent;
+
         public Vector3 position { get; set; }
         /// <summary>
         /// The rotation as Euler angles in degrees, each kept in 0..360.
