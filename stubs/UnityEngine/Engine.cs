@@ -101,16 +101,16 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
 
-            foreach (Behaviour behaviour in Live())
+            Each(behaviour =>
             {
-                if (!behaviour.started && behaviour.enabled && !behaviour.destroyed)
+                if (!behaviour.started)
                 {
                     behaviour.started = true;
                     Call(behaviour, "Start");
                 }
-            }
-            Each("FixedUpdate");
-            Each("Update");
+            });
+            Each(behaviour => Call(behaviour, "FixedUpdate"));
+            Each(behaviour => Call(behaviour, "Update"));
 
             SynchronizationContext.SetSynchronizationContext(context);
             for (int n = context.posted.Count; n > 0 && context.posted.TryDequeue(out var post); n--)
@@ -134,15 +134,13 @@ namespace UnityEngine
 
             drawing = new List<Drawn>();
             pressSeen = 0;
-            foreach (Behaviour behaviour in Live())
+            Each(behaviour =>
             {
-                if (!behaviour.enabled || behaviour.destroyed)
-                    continue;
                 currentWindow = null;
                 GUI.color = Color.white;
                 Call(behaviour, "OnGUI");
                 RunWindows();
-            }
+            });
             drawn = drawing;
             pressText = null;
             DestroyPending();
@@ -287,23 +285,16 @@ namespace UnityEngine
             currentWindow = null;
         }
 
-        private static List<Behaviour> Live()
+        /// <summary>
+        /// Runs for each script that is enabled and not destroyed when its turn comes, in load
+        /// order; scripts added meanwhile wait for the next pass.
+        /// </summary>
+        private static void Each(Action<Behaviour> run)
         {
-            List<Behaviour> live = new List<Behaviour>();
-            foreach (Component component in components)
+            foreach (Component component in components.ToArray())
             {
-                if (component is MonoBehaviour behaviour && !behaviour.destroyed)
-                    live.Add(behaviour);
-            }
-            return live;
-        }
-
-        private static void Each(string message)
-        {
-            foreach (Behaviour behaviour in Live())
-            {
-                if (behaviour.enabled && !behaviour.destroyed)
-                    Call(behaviour, message);
+                if (component is MonoBehaviour behaviour && behaviour.enabled && !behaviour.destroyed)
+                    run(behaviour);
             }
         }
 
