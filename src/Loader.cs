@@ -93,7 +93,7 @@ public class Loader : MonoBehaviour
         Debug.Log(" - Correct: " + R.correct);
 
         int ckPercent = R.attempts > 0 ? (100 * R.correct) / R.attempts : 0;
-        int tPercent = (100 * qCorrect) / qAttempts;
+        int tPercent = qAttempts > 0 ? (100 * qCorrect) / qAttempts : 0;
         
         sw.WriteLine(" - Percent: " + ckPercent + " %");
         Debug.Log(" - Percent: " + ckPercent + " %");
@@ -153,13 +153,21 @@ public class Loader : MonoBehaviour
                 // if the file isn't bad or corrupt
                 if (req.downloadHandler.text.Contains("?xml")) {
 
-                    byte[] byteArray = Encoding.ASCII.GetBytes(cA);
+                    byte[] byteArray = Encoding.UTF8.GetBytes(cA);
                     MemoryStream stream = new MemoryStream(byteArray, 0, byteArray.Length);
 
                     XmlReaderSettings settings = new XmlReaderSettings();
                     settings.DtdProcessing = DtdProcessing.Prohibit;
                     settings.XmlResolver = null;
-                    xmlDoc = XDocument.Load(XmlReader.Create(stream, settings));
+                    try {
+                        xmlDoc = XDocument.Load(XmlReader.Create(stream, settings));
+                    }
+                    // a malformed file falls back to the local XML
+                    catch (XmlException e) {
+                        Debug.Log("ERROR: " + e.Message);
+                        if( LoadXML()) StartCoroutine("AssignData");
+                        return;
+                    }
                     var rootn = xmlDoc.Root;
                     
                     Debug.Log(rootn.Name);
@@ -198,7 +206,7 @@ public class Loader : MonoBehaviour
 
     private bool LoadXML() {
 
-        xmlDoc = XDocument.Load("Assets/Resources/XML/local.xml");
+        xmlDoc = XDocument.Parse(Resources.Load<TextAsset>("XML/local").text);
         var rootn = xmlDoc.Root;
         
         Debug.Log(rootn.Name);

@@ -1,6 +1,6 @@
 // Stands in for Unity's assets and the components that use them: Texture, Texture2D, Sprite,
-// AudioClip (read from a WAV header), AudioSource (no sound device: playing is a state) and
-// Rigidbody.
+// TextAsset, AudioClip (read from a WAV header), AudioSource (no sound device: playing is a state)
+// and Rigidbody.
 using System.Text;
 
 namespace UnityEngine
@@ -18,6 +18,11 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
+    }
+
+    public class TextAsset : Object
+    {
+        public string text { get; internal set; }
     }
 
     public class AudioClip : Object

@@ -142,6 +142,8 @@ namespace UnityEngine
                 return AudioClip.FromWav(path, File.ReadAllBytes(file + ".wav"));
             if (File.Exists(file + ".png"))
                 return new Sprite { name = path };
+            if (File.Exists(file + ".xml"))
+                return new TextAsset { name = path, text = File.ReadAllText(file + ".xml") };
             return null;
         }
 
