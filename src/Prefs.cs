@@ -35,9 +35,12 @@ public class Prefs : MonoBehaviour
     void Awake()
     {
         // A second copy destroys only this component, not its GameObject. The first instance stays
-        // as the one used.
+        // as the one used, and takes over this copy's fields.
         if (instance != null && instance != this)
         {
+            instance.inputFieldMe = inputFieldMe;
+            instance.inputFieldGrader = inputFieldGrader;
+            instance.Start();
             Destroy(this);
             return;
         }
