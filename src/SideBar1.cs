@@ -252,11 +252,11 @@ public class SideBar1 : MonoBehaviour {
         }
         GUILayout.EndHorizontal();
 
-		// This transparent button covers the whole window body except the top 20 pixels. It is
+		// This transparent button covers the whole window body below the 40-pixel title bar. It is
 		// drawn last, so it only catches clicks that the controls above did not take, and those
 		// clicks close the panel.
 		GUI.color = Color.clear;
-		if (GUI.Button(new Rect(0, 20, 2048, 2048), "")) {
+		if (GUI.Button(new Rect(0, 40, 2048, 2048), "")) {
             Hide();
         }
 

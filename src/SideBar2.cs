@@ -44,12 +44,10 @@ public class SideBar2 : MonoBehaviour
         show = false;
         G.SetBlockClicks(1,false);
     }
-    /// <summary>
-    /// Unlike Hide, this does not update the block-click slot.
-    /// </summary>
     public void Show()
     {
         show = true;
+        G.SetBlockClicks(1, !targeted);
     }
 
     public bool GetTarget()
@@ -184,24 +182,27 @@ public class SideBar2 : MonoBehaviour
 
         GUI.contentColor = Color.white;
         GUILayout.BeginHorizontal();
-        // Reset clears both solo and mute on every mode. It recomputes song odds after each mode,
-        // not AB odds.
+        // Reset clears both solo and mute on every mode and recomputes AB odds after each mode.
+        // A cleared solo sends R back to the last clip, as un-solo does.
         if (GUILayout.Button(clearLabel, buttonStyle, GUILayout.Height(44 * scale)))
         {
+            bool soloed = false;
             for (int i = 0; i < I; i++)
             {
                 Block mode = G.modes[i];
+                if (mode.GetSolo()) soloed = true;
                 mode.SetSolo(false);
                 mode.SetMute(false);
-                G.UpdateCurrentSongOdds();
+                G.UpdateCurrentABOdds();
             }
+            if (soloed) R.Restore();
         }
         GUILayout.EndHorizontal();
         
 		GUI.color = Color.clear;
 		// This full-window transparent button is drawn last, so clicks that miss every control
 		// close the panel.
-		if (GUI.Button(new Rect(0, 20, 2048, 2048), "")) {
+		if (GUI.Button(new Rect(0, 40, 2048, 2048), "")) {
             Hide();
         }
 

@@ -44,12 +44,10 @@ public class SideBar3 : MonoBehaviour
         show = false;
         G.SetBlockClicks(2,false);
     }
-    /// <summary>
-    /// Like SideBar2.Show, this does not touch the block-click slot.
-    /// </summary>
     public void Show()
     {
         show = true;
+        G.SetBlockClicks(2, !targeted);
     }
     public bool GetTarget()
     {
@@ -180,23 +178,27 @@ public class SideBar3 : MonoBehaviour
 
         GUI.contentColor = Color.white;
         GUILayout.BeginHorizontal();
-        // Reset clears every task's solo and mute. It recomputes EQ odds once per task.
+        // Reset clears every task's solo and mute. It recomputes task odds once per task, and a
+        // cleared solo sends R back to the last clip.
         if (GUILayout.Button(clearLabel, buttonStyle, GUILayout.Height(44 * scale)))
         {
+            bool soloed = false;
             for (int i = 0; i < I; i++)
             {
                 Block task = G.tasks[i];
+                if (task.GetSolo()) soloed = true;
                 task.SetSolo(false);
                 task.SetMute(false);
-                G.UpdateCurrentEQOdds();
+                G.UpdateCurrentTaskOdds();
             }
+            if (soloed) R.Restore();
         }
         GUILayout.EndHorizontal();
         
 		GUI.color = Color.clear;
 		// The transparent catch-all button is drawn last, so any click that misses a control hides
 		// the panel.
-		if (GUI.Button(new Rect(0, 20, 2048, 2048), "")) {
+		if (GUI.Button(new Rect(0, 40, 2048, 2048), "")) {
             Hide();
         }
 

@@ -59,6 +59,7 @@ using UnityEngine;
 		public void Show()
 		{
 			show = true;
+			G.SetBlockClicks(3, !targeted);
 		}
 		
 		public bool GetTarget()
@@ -209,20 +210,23 @@ using UnityEngine;
 				if(GUILayout.Button(clearLabel, buttonStyle, GUILayout.Height(40*scale)))
 				{
 					// Odds are recomputed after each track, so they are current even if the loop
-					// stops early.
+					// stops early. A cleared solo sends R back to the last clip.
+					bool soloed = false;
 					for(int i = 0; i < n; i++)
 					{
 						Block s = G.songs[i];
+						if(s.GetSolo()) soloed = true;
 						s.SetSolo(false);
 						s.SetMute(false);
 						G.UpdateCurrentSongOdds();
 					}
+					if(soloed) R.Restore();
 				}
 			GUILayout.EndHorizontal();
 			
 			// The part that will close on click
 			GUI.color = Color.clear;
-			if(GUI.Button(new Rect(0, 20, 2048, 2048), ""))
+			if(GUI.Button(new Rect(0, 40, 2048, 2048), ""))
 			{
 				Hide();
 			}

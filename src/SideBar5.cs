@@ -63,6 +63,7 @@ using UnityEngine;
 		public void Show()
 		{
 			show = true;
+			G.SetBlockClicks(4, !targeted);
 		}
 		
 		public bool GetTarget()
@@ -157,13 +158,14 @@ using UnityEngine;
 					{
 						GUILayout.Label(s.GetOdds().ToString(), defaultLabelStyle);
 					}
-					// A soloed band is kept unmuted, and the EQ odds are refreshed each time the
-					// window is drawn.
+					// A soloed band is kept unmuted with its button enabled, and the EQ odds are
+					// refreshed each time the window is drawn.
 					if(s.GetSolo())
 					{
 						GUI.color = Color.yellow;
 						s.SetMute(false);
 						G.UpdateCurrentEQOdds();
+						BH.MuteBand(i, true);
 					}
 					if(GUILayout.Button("S", buttonStyle, GUILayout.Width(36*scale), GUILayout.Height(36*scale)))
 					{
@@ -216,22 +218,26 @@ using UnityEngine;
 			GUILayout.BeginHorizontal();
 				if(GUILayout.Button(clearLabel, buttonStyle, GUILayout.Height(40*scale)))
 				{
-					// Reset clears the flags and odds only; it does not call MuteBand, so the
-					// audio state is left untouched.
+					// Reset clears the flags and odds, lets every band's button sound again and
+					// sends R back to the last clip when a solo is cleared.
+					bool soloed = false;
 					for(int i = 0; i < n; i++)
 					{
 						Block b = G.bands[i];
+						if(b.GetSolo()) soloed = true;
 						b.SetSolo(false);
 						b.SetMute(false);
 						G.UpdateCurrentEQOdds();
+						BH.MuteBand(i, true);
 					}
+					if(soloed) R.Restore();
 				}
 			GUILayout.Space(4);
 			GUILayout.EndHorizontal();
 			
 			// The part that will close on click
 			GUI.color = Color.clear;
-			if(GUI.Button(new Rect(0, 20, 2048, 2048), ""))
+			if(GUI.Button(new Rect(0, 40, 2048, 2048), ""))
 			{
 				Hide();
 			}

@@ -59,6 +59,7 @@ using UnityEngine;
 		public void Show()
 		{
 			show = true;
+			G.SetBlockClicks(5, true);
 		}
 
 		void Awake()
@@ -146,5 +147,6 @@ using UnityEngine;
 			{
 				Hide();
 			}
+			GUI.color = oldc;
 		}
 	}

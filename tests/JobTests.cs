@@ -208,8 +208,8 @@ public class JobTests
 
     /// <summary>
     /// The rules shared by the four solo and mute panels: a solo forces the pick and clears the
-    /// other solos, un-solo replays the last clip, a mute drops the block out of the picks, each
-    /// during a quiz nullifies it, and Reset clears.
+    /// other solos, un-solo or Reset replays the last clip, a mute drops the block out of the
+    /// picks, each during a quiz nullifies it, and Reset clears.
     /// </summary>
     static void SoloAndMute(string panel, string title, Func<Global, List<Block>> list, Func<RandWeight, int> pick)
     {
@@ -227,6 +227,9 @@ public class JobTests
         Assert.True(App.G.GetDamaged());
         host.Do("press S 2");
         Assert.False(blocks[1].GetSolo());
+        Assert.Equal(clip, App.Clip(host));
+        host.Do("press S " + ((pick(R) + 1) % blocks.Count + 1));
+        host.Do("press Reset");
         Assert.Equal(clip, App.Clip(host));
 
         host.Do("press S 1");
@@ -298,6 +301,8 @@ public class JobTests
         host.Do("press EQ");
         host.Do("press M 1");
         Assert.False(host.scene.BH.buttons[0].interactable);
+        host.Do("press Reset");
+        Assert.True(host.scene.BH.buttons[0].interactable);
     }
 
     [Fact]
