@@ -32,7 +32,7 @@ public class Global
     /// Correct-minus-incorrect margin a band needs for mastery. SetDebug switches it between 10 and
     /// 3.
     /// </summary>
-    private int hack = 10;
+    private int masteryMargin = 10;
     private bool isQuizzing = false;
     private bool damaged = false;
 
@@ -103,7 +103,7 @@ public class Global
         tasks.Add(new Block("Cut", 3, 4));
     }
 
-    public void ClearSolos1(int index)
+    public void ClearSongSolos(int index)
     {
         for (int i = 0; i < songs.Count; i++)
         {
@@ -116,7 +116,7 @@ public class Global
     /// Keeps only the first soloed song and clears solo on every song after it. If none is soloed,
     /// nothing changes.
     /// </summary>
-    public void ClearSolos2()
+    public void KeepFirstSongSolo()
     {
         bool found = false;
         for (int i = 0; i < songs.Count; i++)
@@ -131,7 +131,7 @@ public class Global
         }
     }
 
-    public void ClearSolos3(int index)
+    public void ClearEQSolos(int index)
     {
         for (int i = 0; i < bands.Count; i++)
         {
@@ -141,9 +141,9 @@ public class Global
     }
 
     /// <summary>
-    /// Same rule as ClearSolos2, applied to bands.
+    /// Same rule as KeepFirstSongSolo, applied to bands.
     /// </summary>
-    public void ClearSolos4()
+    public void KeepFirstEQSolo()
     {
         bool found = false;
         for (int i = 0; i < bands.Count; i++)
@@ -177,9 +177,9 @@ public class Global
     }
 
     /// <summary>
-    /// Same rule as ClearSolos2, applied to modes.
+    /// Same rule as KeepFirstSongSolo, applied to modes.
     /// </summary>
-    public void ClearSolos6()
+    public void KeepFirstABSolo()
     {
         bool found = false;
         for (int i = 0; i < modes.Count; i++)
@@ -411,9 +411,9 @@ public class Global
         modes[m].ModifyOdds(abModifier > 0 ? pos : neg);
         tasks[t].ModifyOdds(taskModifier > 0 ? pos : neg);
 
-        // A net of at least hack (10, or 3 in debug) zeroes this band's odds. Example: 12 right
-        // and 2 wrong gives 10, which masters the band outside debug.
-        if (bandModifier > hack - 1)
+        // A net of at least masteryMargin (10, or 3 in debug) zeroes this band's odds. Example: 12
+        // right and 2 wrong gives 10, which masters the band outside debug.
+        if (bandModifier > masteryMargin - 1)
         {
             bands[index].SetOdds(0);
             return true;
@@ -481,7 +481,7 @@ public class Global
     }
 
     /// <summary>
-    /// A win requires every band's bias to be at least hack.
+    /// A win requires every band's bias to be at least masteryMargin.
     /// </summary>
     public bool CheckForPlayerWin()
     {
@@ -495,7 +495,7 @@ public class Global
         win = true;
         for (int i = 0; i < bands.Count; i++)
         {
-            if (bands[i].bias < hack)
+            if (bands[i].bias < masteryMargin)
                 win = false;
         }
 
@@ -569,9 +569,9 @@ public class Global
     {
         debug = b;
         if (b)
-            hack = 3;
+            masteryMargin = 3;
         else
-            hack = 10;
+            masteryMargin = 10;
     }
 
     public bool GetDebug()

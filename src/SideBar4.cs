@@ -176,7 +176,7 @@ using UnityEngine;
 						{
 							// Only one track may be soloed, so the others lose their solo before
 							// the weighting is steered to this one.
-							G.ClearSolos1(i);
+							G.ClearSongSolos(i);
 							R.SetWiseSong(i, true);
 						}
 						else

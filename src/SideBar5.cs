@@ -177,7 +177,7 @@ using UnityEngine;
 						{
 							// Only one band stays soloed; the others are cleared before the
 							// weighting moves to this band.
-							G.ClearSolos3(i);
+							G.ClearEQSolos(i);
 							R.SetWiseEQ(i, true);
 						}
 						else
