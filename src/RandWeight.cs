@@ -75,7 +75,7 @@ public class RandWeight : MonoBehaviour
     {
         // StopAllCoroutines ends any running colour-flash loop from an earlier clip before a new
         // one starts.
-        StopCoroutine("StartMethod()");
+        StopCoroutine("FlashBackground()");
         StopAllCoroutines();
 
         // The previous clip is unloaded before the next one loads. Loading fails silently, leaving
@@ -104,7 +104,7 @@ public class RandWeight : MonoBehaviour
         }
 
         if (showDSP)
-            StartCoroutine(StartMethod(audioClip.length));
+            StartCoroutine(FlashBackground(audioClip.length));
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ public class RandWeight : MonoBehaviour
     /// every 2 s: red, green, red, green. The loop never ends on its own; it runs until the next
     /// GetAudioClip stops it.
     /// </summary>
-    IEnumerator StartMethod(float clipLength)
+    IEnumerator FlashBackground(float clipLength)
     {
         bool dspOn = false;
 
@@ -611,8 +611,8 @@ public class RandWeight : MonoBehaviour
         {
             // For example, 5 s into the fade leaves hintTimer at 5, so vol becomes (1-0.5)*0.2 =
             // 0.1. The value ends near 0.2 when the timer runs out, and the volume then stays
-            // where it last was. The 10 here must track hintTime.
-            float vol = (hintTimer / 10.0f);
+            // where it last was.
+            float vol = (hintTimer / hintTime);
             vol = (1.0f - vol) * 0.20f;
             hintSource.volume = vol;
         }
