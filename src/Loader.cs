@@ -148,12 +148,12 @@ public class Loader : MonoBehaviour
             // if it already exists
             else {
                 Debug.Log("... found online quiz");
-                string cA = req.downloadHandler.text;
+                string xmlText = req.downloadHandler.text;
 
                 // if the file isn't bad or corrupt
                 if (req.downloadHandler.text.Contains("?xml")) {
 
-                    byte[] byteArray = Encoding.UTF8.GetBytes(cA);
+                    byte[] byteArray = Encoding.UTF8.GetBytes(xmlText);
                     MemoryStream stream = new MemoryStream(byteArray, 0, byteArray.Length);
 
                     XmlReaderSettings settings = new XmlReaderSettings();
@@ -168,11 +168,11 @@ public class Loader : MonoBehaviour
                         if( LoadXML()) StartCoroutine("AssignData");
                         return;
                     }
-                    var rootn = xmlDoc.Root;
+                    var root = xmlDoc.Root;
                     
-                    Debug.Log(rootn.Name);
+                    Debug.Log(root.Name);
                     // if the root is eq
-                    if( rootn.Name == "eq") {
+                    if( root.Name == "eq") {
                         items = xmlDoc.Descendants("quiz").Elements();
                         StartCoroutine("AssignData");
                     }
@@ -207,11 +207,11 @@ public class Loader : MonoBehaviour
     private bool LoadXML() {
 
         xmlDoc = XDocument.Parse(Resources.Load<TextAsset>("XML/local").text);
-        var rootn = xmlDoc.Root;
+        var root = xmlDoc.Root;
         
-        Debug.Log(rootn.Name);
+        Debug.Log(root.Name);
         // if the root is eq
-        if( rootn.Name == "eq") {
+        if( root.Name == "eq") {
             items = xmlDoc.Descendants("quiz").Elements();
             return true;
         }
@@ -350,7 +350,7 @@ public class Loader : MonoBehaviour
     }
 
     // Save Quiz File to system
-    public void SaveQuiz(int index, int num, int percent, int putInGlobalFile)
+    public void SaveQuiz(int index, int minAttempts, int minCorrect, int putInGlobalFile)
     {
 
         if((Application.platform == RuntimePlatform.IPhonePlayer) || (Application.platform == RuntimePlatform.Android)) return;
@@ -389,9 +389,9 @@ public class Loader : MonoBehaviour
                 File.AppendAllText(qFilename,
                 "        <uuid>" + g.ToString() + "</uuid>\n");
                 File.AppendAllText(qFilename,
-                "        <minattempts>" + num + "</minattempts>\n");
+                "        <minattempts>" + minAttempts + "</minattempts>\n");
                 File.AppendAllText(qFilename,
-                "        <mincorrect>" + percent + "</mincorrect>\n");
+                "        <mincorrect>" + minCorrect + "</mincorrect>\n");
                 File.AppendAllText(qFilename,
                 "        <cheers>" + R.playCheers + "</cheers>\n");
                 File.AppendAllText(qFilename,
@@ -560,17 +560,17 @@ public class Loader : MonoBehaviour
 
         if ( tokens.Length != 4 ) return;
 
-        int num = int.Parse(tokens[0]);
-        int inum = int.Parse(tokens[1]);
-        int ipercent = int.Parse(tokens[2]);
-        int iglobal = int.Parse(tokens[3]);
+        int index = int.Parse(tokens[0]);
+        int minAttempts = int.Parse(tokens[1]);
+        int minCorrect = int.Parse(tokens[2]);
+        int putInGlobalFile = int.Parse(tokens[3]);
             
         Debug.Log("Loader::SaveQuiz " + str);
 
-        SaveQuiz(num, inum, ipercent, iglobal);
+        SaveQuiz(index, minAttempts, minCorrect, putInGlobalFile);
 
-        if(iglobal > 0) {
-            SaveQuiz(num, inum, ipercent, 0); // make a private copy
+        if(putInGlobalFile > 0) {
+            SaveQuiz(index, minAttempts, minCorrect, 0); // make a private copy
         }
     }    
 
