@@ -16,14 +16,14 @@ public class SideBar1 : MonoBehaviour {
     private Vector2 scrollPosition;
     private bool show = false;
     private bool targeted = false;
-    private bool collapse = true;
-    private bool collapse2 = true;
-    private bool collapse3 = false;
-    private bool collapse4 = false;
+    private bool cheers = true;
+    private bool jeers = true;
+    private bool stealth = false;
+    private bool hints = false;
 
     private GUIContent clearLabel = new GUIContent("Reset", "Reset the Score.");
-    private GUIContent collapseLabel = new GUIContent(" Cheers", "Play the Cheers.");
-    private GUIContent collapseLabel2 = new GUIContent(" Jeers", "Play the Jeers.");
+    private GUIContent cheersLabel = new GUIContent(" Cheers", "Play the Cheers.");
+    private GUIContent jeersLabel = new GUIContent(" Jeers", "Play the Jeers.");
 
     private string attemptNumLabel = "Attempts: " + 0.ToString();
     private string correctNumLabel = "Correct: " + 0.ToString();
@@ -33,7 +33,7 @@ public class SideBar1 : MonoBehaviour {
     /// <summary>
     /// Placeholder only; Awake replaces it with a rectangle scaled to the screen width.
     /// </summary>
-    private Rect windowRect = new Rect(margin, 1 * 60 + margin, 256, 332);
+    private Rect windowRect = new Rect(margin, 1 * mm + margin, 256, 332);
     private Rect titleBarRect = new Rect(0, 0, 10000, 20 * 2);
 
     private const int mm = 60;
@@ -201,10 +201,10 @@ public class SideBar1 : MonoBehaviour {
 
 
         GUILayout.BeginHorizontal();
-        collapse = GUILayout.Toggle(collapse, collapseLabel, toggleBoxStyle, GUILayout.ExpandWidth(false), GUILayout.ExpandHeight(false), GUILayout.Height(icon_width));
+        cheers = GUILayout.Toggle(cheers, cheersLabel, toggleBoxStyle, GUILayout.ExpandWidth(false), GUILayout.ExpandHeight(false), GUILayout.Height(icon_width));
         // The toggle values are pushed into R every frame, so R always follows the panel's state
         // while it is shown.
-        R.playCheers = collapse;
+        R.playCheers = cheers;
         GUILayout.Label("Cheers", toggleLabelStyle);
         GUILayout.EndHorizontal();
 
@@ -213,8 +213,8 @@ public class SideBar1 : MonoBehaviour {
         GUILayout.EndHorizontal();
 
         GUILayout.BeginHorizontal();
-        collapse2 = GUILayout.Toggle(collapse2, collapseLabel2, toggleBoxStyle, GUILayout.ExpandWidth(false), GUILayout.ExpandHeight(false), GUILayout.Height(icon_width));
-        R.playJeers = collapse2;
+        jeers = GUILayout.Toggle(jeers, jeersLabel, toggleBoxStyle, GUILayout.ExpandWidth(false), GUILayout.ExpandHeight(false), GUILayout.Height(icon_width));
+        R.playJeers = jeers;
         GUILayout.Label("Jeers", toggleLabelStyle);
         GUILayout.EndHorizontal();
 
@@ -223,8 +223,8 @@ public class SideBar1 : MonoBehaviour {
         GUILayout.EndHorizontal();
 
         GUILayout.BeginHorizontal();
-        collapse4 = GUILayout.Toggle(collapse4, "Aural Hints", toggleBoxStyle, GUILayout.ExpandWidth(false), GUILayout.ExpandHeight(false), GUILayout.Height(icon_width));
-        R.hints = collapse4;
+        hints = GUILayout.Toggle(hints, "Aural Hints", toggleBoxStyle, GUILayout.ExpandWidth(false), GUILayout.ExpandHeight(false), GUILayout.Height(icon_width));
+        R.hints = hints;
         GUILayout.Label("Hints", toggleLabelStyle);
         GUILayout.EndHorizontal();
 
@@ -233,10 +233,10 @@ public class SideBar1 : MonoBehaviour {
         GUILayout.EndHorizontal();
 
         GUILayout.BeginHorizontal();
-        collapse3 = GUILayout.Toggle(collapse3, "Stealth Mode", toggleBoxStyle, GUILayout.ExpandWidth(false), GUILayout.ExpandHeight(false), GUILayout.Height(icon_width));
+        stealth = GUILayout.Toggle(stealth, "Stealth Mode", toggleBoxStyle, GUILayout.ExpandWidth(false), GUILayout.ExpandHeight(false), GUILayout.Height(icon_width));
         // Stealth is applied through a setter rather than a field, and is called again on every
         // GUI pass.
-        R.SetStealth(collapse3);
+        R.SetStealth(stealth);
         GUILayout.Label("Stealth Mode", toggleLabelStyle);
         GUILayout.EndHorizontal();
 

@@ -15,7 +15,7 @@ public class SideBar3 : MonoBehaviour
     private bool targeted = false;
     private GUIContent clearLabel = new GUIContent("Reset", "Reset the Score.");
     private const int margin = 8;
-    private Rect windowRect = new Rect(margin, 1 * 60 + margin, 444, 256);
+    private Rect windowRect = new Rect(margin, 1 * mm + margin, 444, 256);
     private Rect titleBarRect = new Rect(0, 0, 10000, 20 * 2);
 
     private const int mm = 60;

@@ -78,11 +78,11 @@ using UnityEngine;
 			scale = ((float)width) / 1000;
 			
 			icon_width = 44 * width/1000;
-			font_size = (int)(20 * width/1000);
+			font_size = 20 * width/1000;
 			
 			// The window starts just below the toolbar row: 8 + icon_width + 14*scale, so on a
 			// 1000-pixel screen y is 66.
-			windowRect = new Rect(8, 8 + icon_width + 14*scale, 444*scale, Screen.height - (8 + icon_width + 14*scale) - 32 + 20);
+			windowRect = new Rect(margin, margin + icon_width + 14*scale, 444*scale, Screen.height - (margin + icon_width + 14*scale) - 32 + 20);
 		}
 		
 		private void OnGUI()

@@ -12,7 +12,7 @@ using UnityEngine;
 		private Rect windowRect;
 		
 		GUIContent clearLabel = new GUIContent("Reset", "Reset the Score.");
-		GUIContent collapseLabel = new GUIContent("Debug", "Test the Speakers.");
+		GUIContent debugLabel = new GUIContent("Debug", "Test the Speakers.");
 		
 		Vector2 scrollPosition;
 		
@@ -22,7 +22,7 @@ using UnityEngine;
 		
 		private bool show = false;
 		bool targeted = false;
-		bool collapse = false;
+		bool debug = false;
 		
 		private float scale = 1.0f;
 		
@@ -85,7 +85,7 @@ using UnityEngine;
 			
 			// The panel is narrower than the track panel, 256*scale wide, but starts at the same
 			// height below the toolbar.
-			windowRect = new Rect(8, 8 + icon_width + 14*scale, 256*scale, Screen.height - (8 + icon_width + 14*scale) - 32 + 20);
+			windowRect = new Rect(margin, margin + icon_width + 14*scale, 256*scale, Screen.height - (margin + icon_width + 14*scale) - 32 + 20);
 		}
 		
 		private void OnGUI()
@@ -151,19 +151,19 @@ using UnityEngine;
 			int n = G.bands.Count;
 			for(int i = 0; i < n; i++)
 			{
-				Block s = G.bands[i];
+				Block band = G.bands[i];
 				GUILayout.BeginHorizontal();
-					GUILayout.Label(s.GetName(), defaultLabelStyle);
+					GUILayout.Label(band.GetName(), defaultLabelStyle);
 					if(G.GetDebug())
 					{
-						GUILayout.Label(s.GetOdds().ToString(), defaultLabelStyle);
+						GUILayout.Label(band.GetOdds().ToString(), defaultLabelStyle);
 					}
 					// A soloed band is kept unmuted with its button enabled, and the EQ odds are
 					// refreshed each time the window is drawn.
-					if(s.GetSolo())
+					if(band.GetSolo())
 					{
 						GUI.color = Color.yellow;
-						s.SetMute(false);
+						band.SetMute(false);
 						G.UpdateCurrentEQOdds();
 						BH.MuteBand(i, true);
 					}
@@ -172,8 +172,8 @@ using UnityEngine;
 						Debug.Log("S");
 						if(G.GetQuizzing())
 						    R.Beep(5);
-						s.ToggleSolo();
-						if(s.GetSolo())
+						band.ToggleSolo();
+						if(band.GetSolo())
 						{
 							// Only one band stays soloed; the others are cleared before the
 							// weighting moves to this band.
@@ -187,7 +187,7 @@ using UnityEngine;
 					}
 					GUI.color = buttonColor;
 					
-					if(s.GetMute())
+					if(band.GetMute())
 					{
 						GUI.color = Color.red;
 					}
@@ -196,11 +196,11 @@ using UnityEngine;
 						Debug.Log("M");
 						if(G.GetQuizzing())
 						    R.Beep(5);
-						s.ToggleMute();
+						band.ToggleMute();
 						G.UpdateCurrentEQOdds();
 						// The audio handler is told whether the band should sound, which is the
 						// opposite of the new mute flag.
-						BH.MuteBand(i, !s.GetMute());
+						BH.MuteBand(i, !band.GetMute());
 					}
 					GUI.color = buttonColor;
 				GUILayout.EndHorizontal();
@@ -208,9 +208,9 @@ using UnityEngine;
 			GUILayout.EndScrollView();
 
 			GUILayout.BeginHorizontal();
-				collapse = GUILayout.Toggle(collapse, collapseLabel, buttonStyle, GUILayout.Height(40*scale));
-				G.SetDebug(collapse);
-				toolbarX.SetShow(collapse);
+				debug = GUILayout.Toggle(debug, debugLabel, buttonStyle, GUILayout.Height(40*scale));
+				G.SetDebug(debug);
+				toolbarX.SetShow(debug);
 			GUILayout.EndHorizontal();
 
 			GUI.contentColor = Color.white;

@@ -12,7 +12,7 @@ using UnityEngine;
 		private Rect titleBarRect = new Rect( 0, 0, 10000, 40);
 		private Rect windowRect;
 		
-		GUIContent clearLabel = new GUIContent("Go to our web site ...", "Visit the Site.");
+		GUIContent siteLabel = new GUIContent("Go to our web site ...", "Visit the Site.");
 		Vector2 scrollPosition;
 		
 		public RandWeight R = null;
@@ -75,7 +75,7 @@ using UnityEngine;
 
 			// The panel is right-aligned 8 pixels from the edge, 384*scale wide; its height fits
 			// about three icon rows.
-			windowRect = new Rect(width - 8 - 384*scale, 8 + icon_width + 14*scale, 384*scale, 3*icon_width + 30 * scale + 20);
+			windowRect = new Rect(width - margin - 384*scale, margin + icon_width + 14*scale, 384*scale, 3*icon_width + 30 * scale + 20);
 		}
 		
 		private void OnGUI()
@@ -86,13 +86,13 @@ using UnityEngine;
 			if(buttonStyle == null)
 			{
 				buttonStyle = new GUIStyle( "Button" ); // Do this in first OnGUI to make sure skin is assigned
-				buttonStyle.fontSize = (int)font_size;
+				buttonStyle.fontSize = font_size;
 			}
 			
 			if (windowStyle == null)  // Do this in first OnGUI to make sure skin is assigned
 			{
 				windowStyle = new GUIStyle( "Window" );
-				windowStyle.fontSize = (int)font_size;
+				windowStyle.fontSize = font_size;
 				windowStyle.padding.top = font_size + 4;
 			}
 			
@@ -135,7 +135,7 @@ using UnityEngine;
 			GUI.contentColor = Color.white;
 			
 			GUILayout.BeginHorizontal();
-				if(GUILayout.Button(clearLabel, buttonStyle, GUILayout.Height(44*scale)))
+				if(GUILayout.Button(siteLabel, buttonStyle, GUILayout.Height(44*scale)))
 				{
 					Application.OpenURL("https://www.tonestudio.example/");
 				}
